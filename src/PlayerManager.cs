@@ -71,12 +71,12 @@ public class PlayerManager : MonoBehaviour
             trackSpawner.gapTopTrigger = false;
             trackSpawner.topGapActive = false;
         }
-        else if (centerPlayerController.playerDead)
+        if (centerPlayerController.playerDead)
         {
             trackSpawner.gapCenterTrigger = false;
             trackSpawner.centerGapActive = false;
         }
-        else if (bottomPlayerController.playerDead)
+        if (bottomPlayerController.playerDead)
         {
             trackSpawner.gapBottomTrigger = false;
             trackSpawner.bottomGapActive = false;
