@@ -43,8 +43,9 @@ public class RuleTests : SceneTest
         Assert.Equal(Powers.PowerType.None, Shield(0).collectedPower);
         Assert.False(Shield(0).powerupEffects[0].activeSelf);
 
-        GameObject enemy = Tagged("Enemy").Last();
-        Play("frames 1", "enter Player1 BubbleCoin", "enter Player1 Enemy");
+        Play("frames 1", "enter Player1 BubbleCoin");
+        GameObject enemy = Tagged("Enemy").Last(go => go.GetComponent<BoxCollider>().enabled);
+        Play("enter Player1 Enemy");
         Assert.False(enemy.GetComponent<BoxCollider>().enabled);
         Assert.Equal(Powers.PowerType.None, Shield(1).collectedPower);
 
