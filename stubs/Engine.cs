@@ -15,15 +15,7 @@ namespace UnityEngine
         // First component of type T on an active object of the scene
         public static T FindObjectOfType<T>() where T : Component
         {
-            foreach (GameObject go in Engine.scene.ToList())
-            {
-                T found = go.activeInHierarchy ? go.GetComponent<T>() : null;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return Engine.scene.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(found => found != null);
         }
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
