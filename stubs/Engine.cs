@@ -310,13 +310,11 @@ namespace UnityEngine
                 }
             }
 
+            // A routine ends with its object or its body
             foreach (Routine routine in routines.ToList())
             {
-                if (routine.owner.gameObject.destroyed)
-                {
-                    routines.Remove(routine);
-                }
-                else if (frame >= routine.resumeFrame && time + 1e-6 >= routine.resumeAt && !Step(routine))
+                bool due = frame >= routine.resumeFrame && time + 1e-6 >= routine.resumeAt;
+                if (routine.owner.gameObject.destroyed || (due && !Step(routine)))
                 {
                     routines.Remove(routine);
                 }
