@@ -39,8 +39,10 @@ public static class MainScene
         GameObject enemy = Solid(Make("Enemy", "Enemy"), true);
         enemy.AddComponent<EnemyController>().enemyCollision = enemy;
         Solid(Make("Detector", "Untagged", enemy), true).AddComponent<PlayerDetector>().enemy = enemy.AddComponent<Animator>();
+        Solid(Make("Body", "EnemyBody", enemy), true);
         GameObject trap = Solid(Make("Trap", "Trap"), true);
         trap.AddComponent<TrapController>().lazers = Make("Lasers", "Untagged", trap);
+        Solid(Make("Body", "TrapBody", trap), true);
         GameObject projectile = Make("Projectile", "Projectile");
         projectile.AddComponent<Rigidbody>();
         Prefab(front);
@@ -187,6 +189,7 @@ public static class MainScene
                 Engine.ReleaseKey(words[1]);
                 break;
             case "click" when words.Length == 2 && buttons.ContainsKey(words[1]):
+                Engine.StartScripts();
                 buttons[words[1]]();
                 break;
             case "enter" when words.Length == 3:

@@ -296,11 +296,7 @@ namespace UnityEngine
             // Scripts not yet started get Start before each phase, so a copy made in FixedUpdate starts before Update
             foreach (string method in new[] { "FixedUpdate", "Update" })
             {
-                foreach (MonoBehaviour script in ActiveScripts().Where(script => !script.started))
-                {
-                    script.started = true;
-                    Call(script, "Start", null);
-                }
+                StartScripts();
                 foreach (MonoBehaviour script in ActiveScripts())
                 {
                     if (script.started && script.gameObject.activeInHierarchy)
@@ -331,6 +327,16 @@ namespace UnityEngine
                 Remove(entry.obj);
             }
             keysUp.Clear();
+        }
+
+        // Active scripts not yet started get Start
+        public static void StartScripts()
+        {
+            foreach (MonoBehaviour script in ActiveScripts().Where(script => !script.started))
+            {
+                script.started = true;
+                Call(script, "Start", null);
+            }
         }
 
         static List<MonoBehaviour> ActiveScripts()

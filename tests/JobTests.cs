@@ -291,6 +291,16 @@ public class JobTests : SceneTest
         Assert.Equal(3, Tagged("Front1").Length);
         Play("frames 1");
         Assert.Equal(2, Tagged("Front1").Length);
+
+        // A body collider takes its whole enemy or trap at once
+        Find<ObstacleManager>().obstacleSpawnRate = 2;
+        PlayUntil(() => Tagged("EnemyBody").Any() && Tagged("TrapBody").Any());
+        GameObject enemy = Tagged("EnemyBody").Last().transform.parent.gameObject, trap = Tagged("TrapBody").Last().transform.parent.gameObject;
+        GameObject detector = enemy.GetComponentInChildren<PlayerDetector>().gameObject;
+        Play("exit Destroyer EnemyBody", "exit Destroyer TrapBody", "frames 1");
+        Assert.DoesNotContain(enemy, Engine.Objects);
+        Assert.DoesNotContain(detector, Engine.Objects);
+        Assert.DoesNotContain(trap, Engine.Objects);
     }
 
     [Fact]
@@ -305,7 +315,7 @@ public class JobTests : SceneTest
     public void MusicAndSoundSettingsAreSavedAndApplied()
     {
         AudioSource music = GameObject.FindWithTag("Music").GetComponent<AudioSource>();
-        Play("frames 1", "click MusicOff");
+        Play("click MusicOff");
         Assert.Equal("MuteOn", PlayerPrefs.GetString("MuteMusic"));
         Assert.Equal(0, music.volume);
         Play("click MusicOn");
