@@ -91,8 +91,8 @@ public class PlayerController : MonoBehaviour
                 currentMetaState = Meta.MetaState.Jumping;
                 StartCoroutine(sfxManager.PlayMetaSFX(currentMetaState));
 
-                playerManager.doubleJumpPower = Mathf.MoveTowards(playerManager.doubleJumpPower, 0, Time.deltaTime);
-                player.AddForce(new Vector3(0, playerManager.doubleJumpPower));
+                float doubleJumpPower = Mathf.MoveTowards(playerManager.doubleJumpPower, 0, Time.deltaTime);
+                player.AddForce(new Vector3(0, doubleJumpPower));
                 doubleJump = false;
             }
 
@@ -103,8 +103,8 @@ public class PlayerController : MonoBehaviour
                 StartCoroutine(sfxManager.PlayMetaSFX(currentMetaState));
 
                 animatedCharacter.SetTrigger("Jump");
-                playerManager.singleJumpPower = Mathf.MoveTowards(playerManager.singleJumpPower, 0, Time.deltaTime);
-                player.AddForce(new Vector3(0, playerManager.singleJumpPower));
+                float singleJumpPower = Mathf.MoveTowards(playerManager.singleJumpPower, 0, Time.deltaTime);
+                player.AddForce(new Vector3(0, singleJumpPower));
             }
 
             else
@@ -332,7 +332,7 @@ public class PlayerController : MonoBehaviour
             switch (collision.gameObject.tag)
             {
                 case "Front1":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -342,7 +342,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
                 case "Middle1":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -352,7 +352,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
                 case "Middle2":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -362,7 +362,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
                 case "End1":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -372,7 +372,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
                 case "Single1":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -382,7 +382,7 @@ public class PlayerController : MonoBehaviour
                     break;
 
                 case "Single2":
-                    animatedCharacter.SetBool("Grounded", isGrounded);
+                    animatedCharacter.SetBool("Grounded", true);
                     if (!isGrounded)
                     {
                         animatedCharacter.SetTrigger("GroundLand");
@@ -594,7 +594,7 @@ public class PlayerController : MonoBehaviour
                     else
                     {
                         collider.gameObject.GetComponent<EnemyController>().EnemyDeath();
-                        animatedCharacter.SetBool("DeathActive", true);
+                        collider.gameObject.GetComponentInChildren<Animator>().SetBool("DeathActive", true);
                     }
                     break;
             }

@@ -86,7 +86,7 @@ public class RuleTests : SceneTest
         GameObject enemy = Tagged("Enemy").Single();
         Play("enter Player1 Enemy");
         Assert.False(enemy.GetComponent<BoxCollider>().enabled);
-        Assert.False(Player(1).playerDead);
+        Assert.False(Player(1).playerDead || Player(1).animatedCharacter.GetBool("DeathActive"));
     }
 
     [Fact]
