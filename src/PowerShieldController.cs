@@ -39,8 +39,8 @@ public class PowerShieldController : MonoBehaviour
         {
             if(collectedPower == Powers.PowerType.Gravity)
             {
-                StartCoroutine(GravityDeactive());
-                
+                if (playerController.animatedCharacter.GetBool("AntiGravity")) // once: GravityDeactive clears it
+                    StartCoroutine(GravityDeactive());
             }
             else
             {
@@ -127,6 +127,11 @@ public class PowerShieldController : MonoBehaviour
             playerController.shield.GetComponent<SphereCollider>().enabled = false;
             powerActive = false;
             invincibleCheck = false;
+            if (playerController.animatedCharacter.GetBool("AntiGravity")) // a gravity power lost early lets the player go too
+            {
+                playerController.animatedCharacter.SetBool("AntiGravity", false);
+                powerShieldManager.GravityShieldDeactive(playerController);
+            }
         }
         yield return null;
     }
@@ -137,8 +142,11 @@ public class PowerShieldController : MonoBehaviour
         playerController.animatedCharacter.SetBool("AntiGravity", false);     
         powerShieldManager.GravityShieldDeactive(playerController);      
         yield return new WaitForSeconds(1);
-        invincibleCheck = false;
-        collectedPower = Powers.PowerType.None;
+        if (duration <= 0) // unless a power was collected meanwhile
+        {
+            invincibleCheck = false;
+            collectedPower = Powers.PowerType.None;
+        }
     }
 
     public IEnumerator EMPBlastEffect() // displat emp blast visuals

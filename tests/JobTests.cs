@@ -190,6 +190,19 @@ public class JobTests : SceneTest
         Assert.False(Player(0).animatedCharacter.GetBool("AntiGravity"));
         Assert.False(shield.powerupEffects[1].activeSelf);
         Assert.False(shield.GetComponent<SphereCollider>().enabled);
+
+        // A power collected just after gravity let go, or while it lets go, is kept
+        Play("enter Player0 GravityCoin", "frames 30");
+        Assert.Equal(Powers.PowerType.Gravity, shield.collectedPower);
+        Play("frames 285", "enter Player0 GravityCoin", "frames 45");
+        Assert.Equal(Powers.PowerType.Gravity, shield.collectedPower);
+        Assert.True(Player(0).animatedCharacter.GetBool("AntiGravity"));
+
+        // Lost to a wall, gravity lets the player go
+        Play("enter Player0 WallHit");
+        Assert.Equal(Powers.PowerType.None, shield.collectedPower);
+        Assert.False(Player(0).animatedCharacter.GetBool("AntiGravity"));
+        Assert.NotEqual(RigidbodyConstraints.FreezePositionY, Player(0).player.constraints);
     }
 
     [Fact]
