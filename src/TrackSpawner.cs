@@ -587,7 +587,7 @@ public class TrackSpawner : MonoBehaviour {
             }
 
             //--- Reset Triggers ---\\
-            gapTrigger = false;
+            gapTrigger = gapCenterTrigger || gapBottomTrigger;
             gapTopTrigger = false;
         }
         else if (spawnerSelected == 1)
@@ -617,7 +617,7 @@ public class TrackSpawner : MonoBehaviour {
             }
 
             //--- Reset Triggers ---\\
-            gapTrigger = false;
+            gapTrigger = gapTopTrigger || gapBottomTrigger;
             gapCenterTrigger = false;
         }
         else if (spawnerSelected == 2)
@@ -647,7 +647,7 @@ public class TrackSpawner : MonoBehaviour {
             }
 
             //--- Reset Triggers ---\\
-            gapTrigger = false;
+            gapTrigger = gapTopTrigger || gapCenterTrigger;
             gapBottomTrigger = false;
         }
 
