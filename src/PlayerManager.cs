@@ -59,8 +59,7 @@ public class PlayerManager : MonoBehaviour
     public void UpdatePowerBar()
     {
         powerValue = currentPower / totalPower;
-        float currentPowerSlider = currentPower / totalPower;
-        powerMeter.value = currentPowerSlider;
+        powerMeter.value = powerValue;
     }
 
     // Fall / Kill Player
