@@ -99,14 +99,14 @@ public class BackgroundSpawner : MonoBehaviour // Controls new spawn of assets a
         yield return null;
     }
 
-    public void ForegroundSpawnCheck(int spawmerSelected)
+    public void ForegroundSpawnCheck(int spawnerSelected)
     {
         // The int overload leaves out the upper bound, so the values run from 0 to 9.
-        randomSpawnValue = Random.Range(0, 10); // This makes sure that the spawmers have an inconsistency.
+        randomSpawnValue = Random.Range(0, 10); // This makes sure that the spawners have an inconsistency.
 
         if (randomSpawnValue == 5) // Will generate a number but the chances of a foreground spawned are 1 in 10 per spawner.
         {
-            StartCoroutine(ForegroundSpawn(spawmerSelected));
+            StartCoroutine(ForegroundSpawn(spawnerSelected));
         }
     }
 

@@ -168,10 +168,10 @@ public class ObstacleManager : MonoBehaviour
     }
 
     // Selects one of the traps as the object to spawn
-    IEnumerator TrapSpawner(int spawmerSelected)
+    IEnumerator TrapSpawner(int spawnerSelected)
     {
         
-        trapSelected = Instantiate(traps[Random.Range(0, traps.Length)], trackSpawner.spawnTransform[spawmerSelected].transform.position + new Vector3(0f, 0.54f, -0.04f), Quaternion.Euler(0, 180, 0));
+        trapSelected = Instantiate(traps[Random.Range(0, traps.Length)], trackSpawner.spawnTransform[spawnerSelected].transform.position + new Vector3(0f, 0.54f, -0.04f), Quaternion.Euler(0, 180, 0));
 
         yield return null;
     }
