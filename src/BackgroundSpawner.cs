@@ -116,7 +116,7 @@ public class BackgroundSpawner : MonoBehaviour // Controls new spawn of assets a
         // array must not be empty or the index fails.
         foregroundSelected[spawnerSelected] = Instantiate(foregroundPlatforms[Random.Range(0, foregroundPlatforms.Length)], backgroundTransform[spawnerSelected].transform.position + new Vector3(0, 1f, -9.25f), Quaternion.identity); // Creates a random sequencing of foreground assets with offset for layout.
         // Spawn points 0, 1 and 2 put their objects on layers 9, 10 and 11.
-        foregroundSelected[spawnerSelected].layer = spawnerSelected + 9; // Misnamed layer to create inconsistent and random spawn points.
+        foregroundSelected[spawnerSelected].layer = spawnerSelected + 9; // Puts the asset on its lane's layer.
         // Only prefabs tagged Front1 get a random material, and they need a Renderer on their root
         // object.
         if (foregroundSelected[spawnerSelected].gameObject.tag == "Front1")

@@ -62,7 +62,7 @@ public class CoinSpawner : MonoBehaviour // Deals with creating and spawning of 
         if (random <= (spawnRate) / 4) // Compares random nuimber created to decide if a coin will be spawned.
         {
             coinSelected = Instantiate(coinCollections[Random.Range(0, coinCollections.Length)], trackSpawner.spawnTransform[spawnerSelected].transform.position + coinHeights, Quaternion.identity);
-            coinSelected.layer = spawnerSelected + 9; // Misnamed layers to keep things inconsistent.
+            coinSelected.layer = spawnerSelected + 9; // Puts the coin on its lane's layer.
         }
         yield return null;
     }
@@ -70,7 +70,7 @@ public class CoinSpawner : MonoBehaviour // Deals with creating and spawning of 
     IEnumerator PowerUpSpawn(int spawnerSelected)
     {
         powerupSelected = Instantiate(powerupCollections[Random.Range(0, powerupCollections.Length)], trackSpawner.spawnTransform[spawnerSelected].transform.position + powerupHeights, Quaternion.identity);
-        powerupSelected.layer = spawnerSelected + 9; // Misnamed layers to keep things awkward.
+        powerupSelected.layer = spawnerSelected + 9; // Puts the powerup on its lane's layer.
 
         yield return null;
     }
